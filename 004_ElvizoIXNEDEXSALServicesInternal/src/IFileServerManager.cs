@@ -1,7 +1,7 @@
 using System;
-using Elvizo.IXNEDEX.SAL.DataTypes;
+using Elvizo.ESD.SAL.DataTypes;
 
-namespace Elvizo.IXNEDEX.SAL.Services.Internal
+namespace Elvizo.ESD.SAL.Services.Internal
 {
     /// <summary>
     /// Manager interface to abstract away web service information from the file server.
@@ -26,8 +26,8 @@ namespace Elvizo.IXNEDEX.SAL.Services.Internal
         /// </summary>
         /// <param name="connectionName">Name of the connection.  'null' for the default.</param>
         /// <param name="dirName">Name of the directory.</param>
-        /// <exception cref="Elvizo.IXNEDEX.WebServiceProxies.FileServer.StorageException"> if the file/folder can't be found</exception>
-        /// <exception cref="Elvizo.IXNEDEX.WebServiceProxies.FileServer.AccessControlException"> if the user doesn't have access to the given folder or file</exception>
+        /// <exception cref="Elvizo.ESD.WebServiceProxies.FileServer.StorageException"> if the file/folder can't be found</exception>
+        /// <exception cref="Elvizo.ESD.WebServiceProxies.FileServer.AccessControlException"> if the user doesn't have access to the given folder or file</exception>
         DirectoryItem[] AdministrativeFindDirectoryItems(String connectionName, String dirName);
 
         /// <summary>

@@ -1,7 +1,7 @@
 using System;
-using Elvizo.IXNEDEX.WebServiceProxies.JdbcDataSource;
+using Elvizo.ESD.WebServiceProxies.JdbcDataSource;
 
-namespace Elvizo.IXNEDEX.SAL.Services.Internal
+namespace Elvizo.ESD.SAL.Services.Internal
 {
     /// <summary>
     /// Manager interface to abstract away web service information from the JDBC data source.

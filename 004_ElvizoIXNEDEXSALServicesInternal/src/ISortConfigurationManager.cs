@@ -1,6 +1,6 @@
-using Elvizo.IXNEDEX.SAL.DataTypes;
+using Elvizo.ESD.SAL.DataTypes;
 
-namespace Elvizo.IXNEDEX.SAL.Services.Internal
+namespace Elvizo.ESD.SAL.Services.Internal
 {
     /// <summary>
     /// Manager interface to abstract away web service information from the sort configuration.

@@ -84,7 +84,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unsupported interface ({0)..
+        ///   Looks up a localized string similar to Unsupported interface ({0})..
         /// </summary>
         internal static string UnsupportedInterfaceErrMsg {
             get {

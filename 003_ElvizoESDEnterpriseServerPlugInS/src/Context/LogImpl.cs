@@ -1,0 +1,11 @@
+using Elvizo.ESD.EnterpriseServer.PlugInSDK.Interfaces;
+
+namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
+{
+    /// <summary>
+    /// Implementation of the <see cref="IPlugInLog"/> interface.
+    /// </summary>
+    public class LogImpl : IPlugInLog
+    {
+    }
+}
