@@ -13,7 +13,7 @@ namespace Elvizo.ESD.Tests
 {
     public class PreviewTests
     {
-        private static string WriteFile(string text, string extension = ".txt")
+        internal static string WriteFile(string text, string extension = ".txt")
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
             File.WriteAllText(file, text);

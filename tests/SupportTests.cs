@@ -48,13 +48,6 @@ namespace Elvizo.ESD.Tests
             return PlugInContextFactory.Create(new ViewStateImpl(false, true), null, null).GetInterface<IVariableFormatFileRuntimeService>();
         }
 
-        private static string WriteFile(string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
-            File.WriteAllText(file, text);
-            return file;
-        }
-
         private static string[] Tags(string schema)
         {
             return XElement.Parse(schema).Elements().Select(e => e.Name.LocalName).ToArray();
@@ -65,7 +58,7 @@ namespace Elvizo.ESD.Tests
         {
             VariableFormatCSVDataSourceReaderConfiguration config = new VariableFormatCSVDataSourceReaderConfiguration
             {
-                Protocol = "esclient", Path = WriteFile("H,1\nD,2\nD,3\nT,9\n"), DelimiterAsHex = "2C", TagDelimiterAsHex = "2C", LineSeparatorAsHex = "0A", RootTag = "records"
+                Protocol = "esclient", Path = PreviewTests.WriteFile("H,1\nD,2\nD,3\nT,9\n"), DelimiterAsHex = "2C", TagDelimiterAsHex = "2C", LineSeparatorAsHex = "0A", RootTag = "records"
             };
             string schema = Runtime().GetSchema(config);
             Assert.Equal("records", XElement.Parse(schema).Name.LocalName);
@@ -79,7 +72,7 @@ namespace Elvizo.ESD.Tests
             ServiceFacade.Instance.AclService.Grant("fs", FileServerEntity, 1);
             VariableFormatFWDataSourceReaderConfiguration config = new VariableFormatFWDataSourceReaderConfiguration
             {
-                Host = "localhost", Path = WriteFile("xAAxxxBBxxxAAy"), RecordLength = 5, TagStartPosition = 2, TagWidth = 2, RootTag = "r"
+                Host = "localhost", Path = PreviewTests.WriteFile("xAAxxxBBxxxAAy"), RecordLength = 5, TagStartPosition = 2, TagWidth = 2, RootTag = "r"
             };
             Assert.Equal(new[] { "AA", "BB" }, Tags(Runtime().GetSchema(config)));
         }
@@ -87,7 +80,7 @@ namespace Elvizo.ESD.Tests
         [Fact]
         public void SchemaIsRefusedWithoutReadPermissionOrDefaultFileServer()
         {
-            VariableFormatLSDataSourceReaderConfiguration config = new VariableFormatLSDataSourceReaderConfiguration { Host = "localhost", Path = WriteFile("A\n"), LineSeparatorAsHex = "0A", TagStartPosition = 1, TagWidth = 1, RootTag = "r" };
+            VariableFormatLSDataSourceReaderConfiguration config = new VariableFormatLSDataSourceReaderConfiguration { Host = "localhost", Path = PreviewTests.WriteFile("A\n"), LineSeparatorAsHex = "0A", TagStartPosition = 1, TagWidth = 1, RootTag = "r" };
             Assert.Equal(FileServerEntity + ": Access is denied", Assert.Throws<Exception>(() => Runtime().GetSchema(config)).Message);
             fileServers.DefaultConnection = new FileServerConnection { Name = "fs" };
             ServiceFacade.Instance.AclService.Grant("fs", FileServerEntity, 2);

@@ -171,7 +171,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Interfaces.PreviewFile
             Record = record;
         }
 
-        public string[] Record { get; set; }
+        public string[] Record { get; }
     }
 
     public class FieldsDataTypeResponse
