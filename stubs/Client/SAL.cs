@@ -66,15 +66,14 @@ namespace Elvizo.ESD.SAL
         public IFileServerManager FileServerService { get; set; } = new FileServerManager();
     }
 
-    /// <summary>The server's file server connections; none is the default until one is set.</summary>
+    /// <summary>The server's default file server connection; none until one is set.</summary>
     public class FileServerManager : IFileServerManager
     {
-        public List<FileServerConnection> Connections { get; } = new List<FileServerConnection>();
         public FileServerConnection DefaultConnection { get; set; }
 
         public FileServerConnection[] GetFileServerConnections()
         {
-            return Connections.ToArray();
+            throw new NotSupportedException();
         }
 
         public FileServerConnection GetDefaultFileServerConnection()
