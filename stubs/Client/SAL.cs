@@ -256,8 +256,16 @@ namespace Elvizo.ESD.SAL.Services
                 {
                     if (qualifier.Length > 0 && string.CompareOrdinal(line, i, qualifier, 0, qualifier.Length) == 0)
                     {
-                        quoted = !quoted;
                         i += qualifier.Length - 1;
+                        if (quoted && string.CompareOrdinal(line, i + 1, qualifier, 0, qualifier.Length) == 0)
+                        {
+                            field.Append(qualifier);
+                            i += qualifier.Length;
+                        }
+                        else
+                        {
+                            quoted = !quoted;
+                        }
                     }
                     else if (!quoted && string.CompareOrdinal(line, i, delimiter, 0, delimiter.Length) == 0)
                     {
@@ -337,7 +345,7 @@ namespace Elvizo.ESD.SAL.Services
                 IEnumerable<string> tags = records.Select(record => csv != null
                     ? record.Split((char)csv.tagDelimiter)[0]
                     : record.Substring(fw.startPosition - 1, Math.Min(config.tagWidth, record.Length - fw.startPosition + 1)));
-                return new XElement(config.rootTag, tags.Distinct().Select(tag => new XElement(tag))).ToString();
+                return new XElement(config.rootTag, tags.Distinct().Select(tag => new XElement(XmlConvert.EncodeLocalName(tag)))).ToString();
             }
             catch (Exception ex)
             {
