@@ -112,9 +112,10 @@ namespace Elvizo.ESD.Tests
                         int end = text.IndexOf("\r\n", pos);
                         string size = text.Substring(pos, end - pos);
                         sizes.Add(size);
-                        pos = end + 2 + Convert.ToInt32(size, 16) + (size == "0" ? 0 : 2);
+                        pos = end + 2 + Convert.ToInt32(size, 16) + 2;
                     }
                     Assert.Equal(new[] { "1000", "1000", "710", "0" }, sizes);
+                    Assert.EndsWith("\r\n0\r\n\r\n", text);
                 }
             }
             finally

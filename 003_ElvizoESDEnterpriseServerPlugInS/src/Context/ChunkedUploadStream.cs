@@ -18,12 +18,12 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
         private SslStream sslStream;
         private Stream netStream;
         /// <summary>
-        /// CRLF closes every chunk's data. "0\r\n" is the zero-length size line, and Flush writes
-        /// it after any buffered data, so calling Flush ends the chunked body rather than only
-        /// pushing bytes out.
+        /// CRLF closes every chunk's data. "0\r\n" is the zero-length size line and the CRLF after it
+        /// the empty line that ends the body. Flush writes both after any buffered data, so calling
+        /// Flush ends the chunked body rather than only pushing bytes out.
         /// </summary>
         private byte[] CRLF = System.Text.Encoding.UTF8.GetBytes("\r\n");
-        private byte[] ZEORCRLF = System.Text.Encoding.UTF8.GetBytes("0\r\n");
+        private byte[] ZEORCRLF = System.Text.Encoding.UTF8.GetBytes("0\r\n\r\n");
 
         //This is the internal buffer that will be flushed when it's filled in
         private const int INNER_BUFFER_SIZE = 4096;

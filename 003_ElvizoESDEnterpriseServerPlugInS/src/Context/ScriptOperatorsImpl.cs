@@ -33,8 +33,10 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
             get
             {
                 // Takes the first two characters of the culture name, e.g. "de-DE" gives "de", to
-                // pick the localized operator resource.
-                return Thread.CurrentThread.CurrentUICulture.Name.Substring(0, 2);
+                // pick the localized operator resource. The invariant culture's empty name stays
+                // empty, so the English resource is used.
+                string name = Thread.CurrentThread.CurrentUICulture.Name;
+                return name.Length < 2 ? name : name.Substring(0, 2);
             }
         }
         #endregion
@@ -49,7 +51,12 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
             // fieldScript and fieldMethod children and the imageKey, hasValue and
             // numericStringsOnly attributes. A missing one throws NullReferenceException. A
             // duplicate key makes ToDictionary throw ArgumentException.
-            IDictionaryEnumerator operatorEnumerator = (from expr_Operator in XDocument.Load(new XmlTextReader(GetXMLResource())).Descendants("operator")
+            XDocument operatorDocument;
+            using (XmlTextReader reader = new XmlTextReader(GetXMLResource()))
+            {
+                operatorDocument = XDocument.Load(reader);
+            }
+            IDictionaryEnumerator operatorEnumerator = (from expr_Operator in operatorDocument.Descendants("operator")
                                                         select new ExpressionOperatorImpl
                                                         {
                                                             Key = expr_Operator.Element("key").Value,
