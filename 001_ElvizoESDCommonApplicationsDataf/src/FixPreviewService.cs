@@ -52,15 +52,15 @@ namespace Elvizo.ESD.Common.Applications.Dataflow.Preview
 			};
 
 			//call it
-			PreviewResponse records1 = PreviewFile(tgtConfig);
+			PreviewResponse previewResponse = PreviewFile(tgtConfig);
 
-			if (records1 == null)
+			if (previewResponse == null)
 			{
 				return;
 			}
 
 			// finally assign to this
-			foreach (PreviewRecord record in records1.Records)
+			foreach (PreviewRecord record in previewResponse.Records)
 			{
 				// Rows are dropped silently when the target collection is null.
 				if (record != null && records != null)
@@ -113,15 +113,15 @@ namespace Elvizo.ESD.Common.Applications.Dataflow.Preview
 
 
 			//call it
-			PreviewResponse records1 = PreviewFile(tgtConfig);
+			PreviewResponse previewResponse = PreviewFile(tgtConfig);
 
-			if (records1 == null)
+			if (previewResponse == null)
 			{
 				return;
 			}
 
 			// finally assign to this
-			foreach (PreviewRecord record in records1.Records)
+			foreach (PreviewRecord record in previewResponse.Records)
 			{
 				if (record != null && records != null)
 				{

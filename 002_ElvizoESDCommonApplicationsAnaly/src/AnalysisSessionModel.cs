@@ -428,15 +428,11 @@ namespace Elvizo.ESD.Common.Applications.Analysis.UI
         /// <returns>Url to retrieve resource bundle.</returns>
         private static string FormatUrl(string bundleId, string location)
         {
-            string url;
-
             // Example: bundle id "7" and location "east" give
             // "/managers/PlatformConfiguration/jobs/resourcebundle/7/east", which the service
             // connection turns into a full URL.
             string path = string.Format(ResourceBundlePathFormat, bundleId, location);
-            url = ServiceFacade.Instance.Connection.GetUrl(path);
-
-            return url;  
+            return ServiceFacade.Instance.Connection.GetUrl(path);
         }
     }
 }

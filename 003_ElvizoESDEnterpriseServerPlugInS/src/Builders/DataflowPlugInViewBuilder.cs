@@ -50,7 +50,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Builders
         {
             // The adapter and the options view both use this builder's EventMediator. The view's
             // model name comes from ResolveModelName.
-            PlugInViewAdapter plugInInstance = new PlugInViewAdapter(instance as global::Elvizo.ESD.EnterpriseServer.PlugInSDK.Interfaces.IPlugInView, this.CommonEditorDialogFactory);
+            PlugInViewAdapter plugInInstance = new PlugInViewAdapter(instance as Elvizo.ESD.EnterpriseServer.PlugInSDK.Interfaces.IPlugInView, this.CommonEditorDialogFactory);
             plugInInstance.EventMediator = this.EventMediator;
 
             return new DataflowNodeOptionsView(plugInInstance, this.ResolveModelName(name), true)

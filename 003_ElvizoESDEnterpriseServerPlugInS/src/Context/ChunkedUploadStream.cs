@@ -23,7 +23,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
         /// Flush ends the chunked body rather than only pushing bytes out.
         /// </summary>
         private byte[] CRLF = System.Text.Encoding.UTF8.GetBytes("\r\n");
-        private byte[] ZEORCRLF = System.Text.Encoding.UTF8.GetBytes("0\r\n\r\n");
+        private byte[] LAST_CHUNK = System.Text.Encoding.UTF8.GetBytes("0\r\n\r\n");
 
         //This is the internal buffer that will be flushed when it's filled in
         private const int INNER_BUFFER_SIZE = 4096;
@@ -157,7 +157,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
         /// <param name="theStream"></param>
         private void Flush(Stream theStream)
         {
-            theStream.Write(ZEORCRLF, 0, ZEORCRLF.Length);
+            theStream.Write(LAST_CHUNK, 0, LAST_CHUNK.Length);
             theStream.Flush();
         }
 

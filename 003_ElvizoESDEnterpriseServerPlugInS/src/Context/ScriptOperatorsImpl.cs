@@ -56,21 +56,21 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
             {
                 operatorDocument = XDocument.Load(reader);
             }
-            IDictionaryEnumerator operatorEnumerator = (from expr_Operator in operatorDocument.Descendants("operator")
+            IDictionaryEnumerator operatorEnumerator = (from operatorElement in operatorDocument.Descendants("operator")
                                                         select new ExpressionOperatorImpl
                                                         {
-                                                            Key = expr_Operator.Element("key").Value,
-                                                            Label = expr_Operator.Element("label").Value,
-                                                            ImageKey = expr_Operator.Attribute("imageKey").Value,
-                                                            Image = global::Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Resource.Resource.ResourceManager.GetObject(expr_Operator.Attribute("imageKey").Value) as Image,
-                                                            HasValue = Convert.ToBoolean(expr_Operator.Attribute("hasValue").Value),
-                                                            ValueTypes = GetValueTypes(expr_Operator),
-                                                            NumericStringsOnly = Convert.ToBoolean(expr_Operator.Attribute("numericStringsOnly").Value),
-                                                            Script = expr_Operator.Element("script").Value,
-                                                            Method = expr_Operator.Element("method").Value,
-                                                            DisplayString = expr_Operator.Element("displayString").Value,
-                                                            FieldScript = expr_Operator.Element("fieldScript").Value,
-                                                            FieldMethod = expr_Operator.Element("fieldMethod").Value
+                                                            Key = operatorElement.Element("key").Value,
+                                                            Label = operatorElement.Element("label").Value,
+                                                            ImageKey = operatorElement.Attribute("imageKey").Value,
+                                                            Image = Resource.Resource.ResourceManager.GetObject(operatorElement.Attribute("imageKey").Value) as Image,
+                                                            HasValue = Convert.ToBoolean(operatorElement.Attribute("hasValue").Value),
+                                                            ValueTypes = GetValueTypes(operatorElement),
+                                                            NumericStringsOnly = Convert.ToBoolean(operatorElement.Attribute("numericStringsOnly").Value),
+                                                            Script = operatorElement.Element("script").Value,
+                                                            Method = operatorElement.Element("method").Value,
+                                                            DisplayString = operatorElement.Element("displayString").Value,
+                                                            FieldScript = operatorElement.Element("fieldScript").Value,
+                                                            FieldMethod = operatorElement.Element("fieldMethod").Value
                                                         }).ToDictionary(p => p.Key).GetEnumerator();
             // Entries that do not cast to IExpressionOperator are skipped.
             while (operatorEnumerator.MoveNext())

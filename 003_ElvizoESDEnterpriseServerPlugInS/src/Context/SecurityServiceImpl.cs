@@ -8,7 +8,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
     public class SecurityServiceImpl : ISecurityService
     {
         // member variables
-        private global::Elvizo.ESD.SAL.Services.AclService AclService;
+        private Elvizo.ESD.SAL.Services.AclService AclService;
 
         #region ISecurityService Members
 

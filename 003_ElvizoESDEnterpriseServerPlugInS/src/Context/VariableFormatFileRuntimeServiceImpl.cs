@@ -21,7 +21,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
         private const string EntityType = "Resource Connection.File Server Connection";
         private const string AccessIsDeniedMsg = "Access is denied";
         private const string ErrorDisplayFormat = "{0}: {1}";
-        private Elvizo.ESD.SAL.Services.AclService SecurityService;
+        private AclService SecurityService;
         private VariableFormatRuntimeManagerService service = new VariableFormatRuntimeManagerService();
         private const string ES_CLIENT = "esclient";
         #endregion
@@ -29,8 +29,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
         #region IVariableFormatFileRuntimeService members
         public string GetSchema(StreamDataSourceReaderConfiguration inputConfig)
         {
-            variableFormatConfigurationMetadata webSvcConfig = null;
-            webSvcConfig = ConvertStageConfigToWebSvcConfig(inputConfig);
+            variableFormatConfigurationMetadata webSvcConfig = ConvertStageConfigToWebSvcConfig(inputConfig);
             return service.GetSchema(webSvcConfig);
         }
         #endregion

@@ -18,7 +18,6 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
         /// <param name="isReadOnly">true if the resource has been marked as read-only, otherwise false.</param>
         /// <param name="isActive">true if the resource is active and available for use in Dataflows, otherwise false.</param>
         public ViewStateImpl(bool isReadOnly, bool isActive)
-            : base()
         {
             this.isReadOnly = isReadOnly;
             this.isActive = isActive;
@@ -101,10 +100,9 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Context
         {
             // A null handler means no subscribers. Handlers receive this object as sender and
             // EventArgs.Empty.
-            EventHandler eventText = handlerParam;
-            if (eventText != null)
+            if (handlerParam != null)
             {
-                eventText(this, EventArgs.Empty);
+                handlerParam(this, EventArgs.Empty);
             }
         }
     }

@@ -89,7 +89,7 @@ namespace Elvizo.ESD.EnterpriseServer.PlugInSDK.Support.Factory
 						// Prefers the local server's defaults; when none is local, the first entry
 						// in the defaults list is used, which assumes the list is not empty.
 						SAL.DataTypes.serverStageDefaults defaults = stage.StageMetadata.StageInfo.Descriptor.serverStageDefaults.GetLocalServer();
-						serverId = (defaults != null) ? defaults.serverId : stage.StageMetadata.StageInfo.Descriptor.serverStageDefaults[0].serverId; ;
+						serverId = (defaults != null) ? defaults.serverId : stage.StageMetadata.StageInfo.Descriptor.serverStageDefaults[0].serverId;
 					}
 				}
 			}
